@@ -155,7 +155,7 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		static HashSet<(Collider, Collider)> touching = new();
+		static HashSet<(Collider a, Collider b)> touching = new();
 
 		public static bool CheckSphere(Vector3 position, float radius, int layerMask) =>
 			Colliders().Any(c => (layerMask >> c.gameObject.layer & 1) == 1 && Gap(position - c.transform.position, c.size * 0.5f) <= radius * radius);
@@ -187,12 +187,11 @@ namespace UnityEngine {
 						body.velocity.y = Math.Max(body.velocity.y, 0);
 					}
 			}
-			var now = new HashSet<(Collider, Collider)>();
-			foreach (var pair in colliders.SelectMany((a, i) => colliders.Skip(i + 1).Select(b => (a, b))).Where(p => Touch(p.a, p.b)))
-				if (now.Add(pair) && !touching.Contains(pair)) {
-					Enter(pair.a, pair.b);
-					Enter(pair.b, pair.a);
-				}
+			var now = colliders.SelectMany((a, i) => colliders.Skip(i + 1).Select(b => (a, b))).Where(p => Touch(p.a, p.b)).ToHashSet();
+			foreach (var pair in now.Except(touching)) {
+				Enter(pair.a, pair.b);
+				Enter(pair.b, pair.a);
+			}
 			touching = now;
 		}
 
