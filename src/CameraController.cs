@@ -19,10 +19,8 @@ public class CameraController : MonoBehaviour {
 		if(target != null)
 		{
 			Vector3 position = transform.position;
-			position.x = transform.position.x + (target.transform.position.x - transform.position.x) * elasticStrength;
-			transform.position = position;
-			position = transform.position;
-			position.y = transform.position.y + (target.transform.position.y - transform.position.y) * elasticStrength;
+			position.x += (target.transform.position.x - position.x) * elasticStrength;
+			position.y += (target.transform.position.y - position.y) * elasticStrength;
 			transform.position = position;
 		}
 	}
