@@ -12,6 +12,6 @@ public class PeriodicMusicManipulator : MonoBehaviour {
 		// Music pitch equals the time speed, so slowed time slows the music and negative speed
 		// gives negative pitch.
 		float pitch = (GameObject.Find("PeriodManager").GetComponent(typeof(PeriodManager)) as PeriodManager).speed;
-		((this.GetComponent(typeof(AudioSource))) as AudioSource).pitch = pitch;
+		(GetComponent(typeof(AudioSource)) as AudioSource).pitch = pitch;
 	}
 }

@@ -25,6 +25,6 @@ public class PeriodicPlatformWave : MonoBehaviour {
 		var t = uncontrolled ? (GameObject.Find("PeriodManager").GetComponent(typeof(PeriodManager)) as PeriodManager).time : (GameObject.Find("PeriodManager").GetComponent(typeof(PeriodManager)) as PeriodManager).t;
 		// Phase in cycles is (x / waveLength + t) / period + offset; with period 8, t rising by 8
 		// makes one full cycle.
-		rigidbody.MovePosition(new Vector3(transform.position.x, initialHeight + Mathf.Sin(((((transform.position.x) / waveLength) + t) / period + offset) * 2 * Mathf.PI) * waveAmplitude, transform.position.z));
+		rigidbody.MovePosition(new Vector3(transform.position.x, initialHeight + Mathf.Sin(((transform.position.x / waveLength + t) / period + offset) * 2 * Mathf.PI) * waveAmplitude, transform.position.z));
 	}
 }

@@ -24,7 +24,7 @@ public class PeriodicRotation : MonoBehaviour {
 
 		var t = uncontrolled ? (GameObject.Find("PeriodManager").GetComponent(typeof(PeriodManager)) as PeriodManager).time : (GameObject.Find("PeriodManager").GetComponent(typeof(PeriodManager)) as PeriodManager).t;
 		if(!sineWave)
-			rigidbody.MoveRotation(Quaternion.Euler(new Vector3(0, 0, initialAngle + -t/period * 360 )));
+			rigidbody.MoveRotation(Quaternion.Euler(new Vector3(0, 0, initialAngle - t/period * 360 )));
 		else
 			rigidbody.MoveRotation(Quaternion.Euler(new Vector3(0, 0, initialAngle + Mathf.Sin(t/period * 2*Mathf.PI) * sineWaveRange/2 )));
 	}
