@@ -23,15 +23,15 @@ public class PeriodManager : MonoBehaviour {
 	void FixedUpdate () {
 
 		time += Time.deltaTime;
-		float newSpeed = Input.GetAxis("Time");
+		float timeInput = Input.GetAxis("Time");
 
 
 		// Input in the direction of current speed uses acceleration, otherwise deceleration, so
 		// braking and reversing are quicker.
-		if(newSpeed * speed > 0)
-			speed += newSpeed * acceleration * Time.deltaTime;
+		if(timeInput * speed > 0)
+			speed += timeInput * acceleration * Time.deltaTime;
 		else
-			speed += newSpeed * deceleration * Time.deltaTime;
+			speed += timeInput * deceleration * Time.deltaTime;
 
 		// With maxSpeed 10, speed stays within -10 to 10, so t never changes faster than 10 per
 		// second.

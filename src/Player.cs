@@ -50,14 +50,14 @@ public class Player : MonoBehaviour {
 		
 		if(Input.GetAxis("Horizontal") != 0)
 		{
-			int movingLeft = Input.GetAxis("Horizontal") <= 0 ? -1 : 1;
+			int direction = Input.GetAxis("Horizontal") <= 0 ? -1 : 1;
 
 			// Force is added only while speed in the pressed direction is below moveSpeed, capping
 			// running speed without limiting speed the other way.
-			if(rigidbody.velocity.x * movingLeft < moveSpeed)
+			if(rigidbody.velocity.x * direction < moveSpeed)
 				rigidbody.AddForce(Vector2.right * Input.GetAxis("Horizontal") * moveForce);
 
-			transform.localScale = movingLeft > 0 ? rightFacingScale : leftFacingScale;
+			transform.localScale = direction > 0 ? rightFacingScale : leftFacingScale;
 
 			moving = true;
 		} else { moving = false; }
